@@ -25,6 +25,20 @@ namespace WPFPhysics1
 
 		public int[,] BodyCountSliderData;
 
+		public BodyActionType BodyAction;
+
+		public string mouseDownBodyId = string.Empty;
+
+		public string mouseWheelBodyId = string.Empty;
+
+		public Point mouseCurrentLocation;
+
+		public Point mouseLocationAtClick;
+
+		public Point mouseLocationAtClickRelativeToObject;
+
+		public int mouseWheelDelta;
+
 		private Collection<CBody> removed = new Collection<CBody>();
 
 		public double WorldWidth
@@ -244,6 +258,81 @@ namespace WPFPhysics1
 					body.AddImpulse(ForceVector, PositionVector);
 					break;
 				}
+			}
+		}
+
+		private Body FindBodyId(string BodyIdToFind)
+		{
+			foreach (CBody item in (Collection<CBody>)this)
+			{
+				Body body = (Body)(object)item;
+				if (body.bodyid == BodyIdToFind)
+				{
+					return body;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Carries out the pending BodyAction. The mouse locations are pixels of the main window.
+		/// </summary>
+		public void UIBodyAction()
+		{
+			double scale = worldHeight / Application.Current.MainWindow.ActualHeight;
+			Vector move = (mouseCurrentLocation - mouseLocationAtClick) * scale;
+			Vector3D moveVector = new Vector3D(move.X, move.Y, 0.0);
+			switch (BodyAction)
+			{
+			case BodyActionType.remove:
+				DisposeBodyId(mouseDownBodyId);
+				BodyAction = BodyActionType.none;
+				break;
+			case BodyActionType.addimpulse:
+			{
+				Body body = FindBodyId(mouseDownBodyId);
+				if (body != null)
+				{
+					// The clicked point, from the shape's own coordinates into the world's.
+					Point point = body.DisplayMatrix.Transform(mouseLocationAtClickRelativeToObject);
+					AddImpulseToBodyId(mouseDownBodyId, moveVector, new Vector3D(point.X, point.Y, 0.0));
+				}
+				BodyAction = BodyActionType.none;
+				break;
+			}
+			case BodyActionType.dragstart:
+			{
+				Body body = FindBodyId(mouseDownBodyId);
+				if (body != null)
+				{
+					Matrix3D matrix = body.Matrix;
+					matrix.OffsetX += move.X;
+					matrix.OffsetY += move.Y;
+					body.Matrix = matrix;
+					body.AddImpulse(moveVector, new Vector3D(matrix.OffsetX, matrix.OffsetY, 0.0));
+				}
+				mouseLocationAtClick = mouseCurrentLocation;
+				break;
+			}
+			case BodyActionType.dragstop:
+				BodyAction = BodyActionType.none;
+				break;
+			case BodyActionType.rotate:
+			{
+				Body body = FindBodyId(mouseWheelBodyId);
+				if (body != null)
+				{
+					// Rotating before the body's own matrix turns it about its position.
+					Matrix3D rotation = Matrix3D.Identity;
+					rotation.Rotate(new Quaternion(new Vector3D(0.0, 0.0, 1.0), mouseWheelDelta));
+					body.Matrix = rotation * body.Matrix;
+				}
+				break;
+			}
+			case BodyActionType.rotatestop:
+				BodyAction = BodyActionType.none;
+				mouseWheelBodyId = string.Empty;
+				break;
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace WPFPhysics1
         double height;
 
         public EllipseBody(CCollision collision, double width, double height) :
-            base(collision)
+            base(collision, null)
         {
             this.width = width;
             this.height = height;
