@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Input;
+using System.Windows.Navigation;
 
 namespace WPFPhysics1
 {
@@ -47,6 +48,10 @@ namespace WPFPhysics1
                         break;
                     case "platforms":
                         bodies.SetPlatforms();
+                        break;
+                    case "editor":
+                        // The editor's page navigates on to the player, so it needs a NavigationWindow.
+                        new NavigationWindow { Source = new Uri("Editor.xaml", UriKind.Relative) }.Show();
                         break;
                 }
             }
