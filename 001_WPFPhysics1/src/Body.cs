@@ -71,16 +71,16 @@ namespace WPFPhysics1
 			Matrix3D matrix = base.Matrix;
 			// Keeps only the in-plane rotation and the X/Y translation, rounded to single
 			// precision, so drift out of the plane is discarded each step.
-			base.Matrix = new Matrix3D((float)matrix.M11, (float)matrix.M12, 0.0, 0.0, (float)matrix.M21, (float)matrix.M22, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, (float)matrix.OffsetX, (float)matrix.OffsetY, 0.0, 0.0);
+			base.Matrix = new Matrix3D((float)matrix.M11, (float)matrix.M12, 0.0, 0.0, (float)matrix.M21, (float)matrix.M22, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, (float)matrix.OffsetX, (float)matrix.OffsetY, 0.0, 1.0);
 			OnPropertyChanged("DisplayMatrix");
 		}
 
 		/// <summary>
-		/// The offset is added after rotation, so it is not turned with the body.
+		/// The offset is turned with the body before its position is added, so the shape turns about the body origin.
 		/// </summary>
 		public static Matrix GetDisplayMatrix(Matrix3D m, System.Windows.Vector offset)
 		{
-			return new Matrix(m.M11, m.M12, m.M21, m.M22, m.OffsetX + offset.X, m.OffsetY + offset.Y);
+			return new Matrix(m.M11, m.M12, m.M21, m.M22, m.OffsetX + offset.X * m.M11 + offset.Y * m.M21, m.OffsetY + offset.X * m.M12 + offset.Y * m.M22);
 		}
 
 		protected void OnPropertyChanged(string propertyName)

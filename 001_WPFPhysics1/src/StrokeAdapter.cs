@@ -59,6 +59,7 @@ namespace WPFPhysics1
 				Rect bounds = flattenedPathGeometry.Bounds;
 				foreach (PathFigure figure in flattenedPathGeometry.Figures)
 				{
+					list.Add(new Vector((figure.StartPoint.X - bounds.Left - bounds.Width / 2.0) * num3, (figure.StartPoint.Y - bounds.Top - bounds.Height / 2.0) * num4));
 					foreach (PathSegment segment in figure.Segments)
 					{
 						LineSegment lineSegment = segment as LineSegment;

@@ -45,7 +45,7 @@ namespace WPFPhysics1 {
             Matrix = new Media3D.Matrix3D((float)m.M11, (float)m.M12, 0, 0,
                                    (float)m.M21, (float)m.M22, 0, 0,
                                    0, 0, 1, 0,
-                                   (float)m.OffsetX, (float)m.OffsetY, 0, 0);
+                                   (float)m.OffsetX, (float)m.OffsetY, 0, 1);
             OnPropertyChanged("DisplayMatrix");
         }
 
@@ -54,11 +54,11 @@ namespace WPFPhysics1 {
         /// 3次元の行列を2次元の表示用行列に変換する
         ///             M11 M12 0
         ///             M21 M22 0
-        ///             OffsetX + offset.X  OffsetY + offset.Y  1
+        ///             OffsetX + offset.X*M11 + offset.Y*M21  OffsetY + offset.X*M12 + offset.Y*M22  1
         /// </summary>
         public static Media.Matrix GetDisplayMatrix(Media3D.Matrix3D m, Vector offset) {
-            // With OffsetX 100 and offset.X -20 the shape is drawn at x 80.
-            return new Media.Matrix(m.M11, m.M12, m.M21, m.M22, m.OffsetX + offset.X, m.OffsetY + offset.Y);
+            // With OffsetX 100, offset.X -20 and no rotation the shape is drawn at x 80.
+            return new Media.Matrix(m.M11, m.M12, m.M21, m.M22, m.OffsetX + offset.X * m.M11 + offset.Y * m.M21, m.OffsetY + offset.X * m.M12 + offset.Y * m.M22);
         }
         
 
