@@ -63,7 +63,7 @@ namespace WPFPhysics1
 			this.worldHeight = worldHeight;
 			// World bounds are centred on the origin; a 10 x 8 world spans -5..5 by -4..4, with Z
 			// limited to -2..2.
-			world.SetSize(new Vector3D((0.0 - worldWidth) / 2.0, (0.0 - worldHeight) / 2.0, -2.0), new Vector3D(worldWidth / 2.0, worldHeight / 2.0, 2.0));
+			world.SetSize(new Vector3D(-worldWidth / 2.0, -worldHeight / 2.0, -2.0), new Vector3D(worldWidth / 2.0, worldHeight / 2.0, 2.0));
 			world.BodyLeaveWorld += world_BodyLeaveWorld;
 			// Rows are indexed by (int)BodyType, so those enum values must stay 0 to 3. Column 0
 			// is the count DropObjects creates.
@@ -95,37 +95,36 @@ namespace WPFPhysics1
 			// Platforms are gathered first because removing items while enumerating the collection
 			// would throw.
 			Collection<Body> collection = new Collection<Body>();
-			foreach (CBody item2 in (Collection<CBody>)this)
+			foreach (Body body in this)
 			{
-				Body body = (Body)(object)item2;
 				if (body is StaticRectangleBody)
 				{
 					collection.Add(body);
 				}
 			}
-			foreach (StaticRectangleBody item3 in collection)
+			foreach (StaticRectangleBody platform in collection)
 			{
-				Remove(item3);
+				Remove(platform);
 			}
 			Random random = new Random();
 			// Fixed main platform tilted 15 degrees, then ten random ones: X in -4.5..4.5, Y in
 			// -2..4, width 1..4, tilt -30..30 degrees.
-			AddRectangle(-2.0, -1.0, 7.0, 0.15000000596046448, 15.0, true);
+			AddRectangle(-2.0, -1.0, 7.0, 0.15f, 15.0, true);
 			for (int i = 0; i < 10; i++)
 			{
-				AddRectangle(-4.5 + random.NextDouble() * 9.0, -2.0 + random.NextDouble() * 6.0, 1.0 + random.NextDouble() * 3.0, 0.15000000596046448, random.NextDouble() * 60.0 - 30.0, true);
+				AddRectangle(-4.5 + random.NextDouble() * 9.0, -2.0 + random.NextDouble() * 6.0, 1.0 + random.NextDouble() * 3.0, 0.15f, random.NextDouble() * 60.0 - 30.0, true);
 			}
 		}
 
 		public void DropObjects(BodyType type)
 		{
 			Random random = new Random();
-			int num = BodyCountSliderData[(int)type, 0];
-			for (int i = 0; i < num; i++)
+			int count = BodyCountSliderData[(int)type, 0];
+			for (int i = 0; i < count; i++)
 			{
 				// Spreads bodies evenly across the width, e.g. a count of 5 gives X at -4.5, -2.7,
 				// -0.9, 0.9 and 2.7.
-				double x = -4.5 + 9.0 * ((double)i / (double)num);
+				double x = -4.5 + 9.0 * ((double)i / count);
 				double y = -4.0;
 				switch (type)
 				{
@@ -137,15 +136,13 @@ namespace WPFPhysics1
 					break;
 				case BodyType.Polygon:
 				{
-					double x2 = x;
-					double y2 = y;
 					Vector[] vertices = new Vector[3]
 					{
 						new Vector(0.0, 0.2),
 						new Vector(-0.2, -0.2),
 						new Vector(0.2, -0.2)
 					};
-					AddPolygon(x2, y2, vertices);
+					AddPolygon(x, y, vertices);
 					break;
 				}
 				case BodyType.Car:
@@ -159,13 +156,13 @@ namespace WPFPhysics1
 		{
 			// Infinite mass makes Create return a StaticRectangleBody. Platforms also use a deeper
 			// box than moving bodies.
-			RectangleBody rectangleBody = RectangleBody.Create(world, isStatic ? double.PositiveInfinity : 1.0, width, height, isStatic ? 10.0 : 5.0);
-			Matrix3D identity = Matrix3D.Identity;
+			RectangleBody rectangleBody = RectangleBody.Create(world, isStatic ? double.PositiveInfinity : 1.0, width, height, isStatic ? 10.0 : depth);
+			Matrix3D matrix = Matrix3D.Identity;
 			// The angle is in degrees. Rotating before translating turns the body in place; the
 			// reverse order would swing its position around the origin.
-			identity.Rotate(new Quaternion(new Vector3D(0.0, 0.0, 1.0), angle));
-			identity.Translate(new Vector3D(x, y, 0.0));
-			rectangleBody.Matrix = identity;
+			matrix.Rotate(new Quaternion(new Vector3D(0.0, 0.0, 1.0), angle));
+			matrix.Translate(new Vector3D(x, y, 0.0));
+			rectangleBody.Matrix = matrix;
 			// Static bodies get no gravity handler, so they stay where they were placed.
 			if (!isStatic)
 			{
@@ -176,48 +173,48 @@ namespace WPFPhysics1
 
 		public void AddEllipse(double x, double y, double width, double height, double angle)
 		{
-			EllipseBody ellipseBody = EllipseBody.Create(world, 1.0, width, height, 5.0);
-			Matrix3D identity = Matrix3D.Identity;
-			identity.Rotate(new Quaternion(new Vector3D(0.0, 0.0, 1.0), angle));
-			identity.Translate(new Vector3D(x, y, 0.0));
-			ellipseBody.Matrix = identity;
+			EllipseBody ellipseBody = EllipseBody.Create(world, 1.0, width, height, depth);
+			Matrix3D matrix = Matrix3D.Identity;
+			matrix.Rotate(new Quaternion(new Vector3D(0.0, 0.0, 1.0), angle));
+			matrix.Translate(new Vector3D(x, y, 0.0));
+			ellipseBody.Matrix = matrix;
 			ellipseBody.ApplyForceAndTorque += body_ApplyForceAndTorque;
 			Add(ellipseBody);
 		}
 
 		public void AddPolygon(double x, double y, Vector[] vertices)
 		{
-			PolygonBody polygonBody = PolygonBody.Create(world, 1.0, vertices, 5.0);
-			Matrix3D identity = Matrix3D.Identity;
-			identity.Translate(new Vector3D(x, y, 0.0));
-			polygonBody.Matrix = identity;
+			PolygonBody polygonBody = PolygonBody.Create(world, 1.0, vertices, depth);
+			Matrix3D matrix = Matrix3D.Identity;
+			matrix.Translate(new Vector3D(x, y, 0.0));
+			polygonBody.Matrix = matrix;
 			polygonBody.ApplyForceAndTorque += body_ApplyForceAndTorque;
 			Add(polygonBody);
 		}
 
 		public void AddCar(double x, double y, double width, double height)
 		{
-			VehicleBody vehicleBody = VehicleBody.Create(world, 1500.0, width, height, 5.0);
-			Matrix3D identity = Matrix3D.Identity;
-			identity.Translate(new Vector3D(x, y, 0.0));
-			vehicleBody.Matrix = identity;
+			VehicleBody vehicleBody = VehicleBody.Create(world, 1500.0, width, height, depth);
+			Matrix3D matrix = Matrix3D.Identity;
+			matrix.Translate(new Vector3D(x, y, 0.0));
+			vehicleBody.Matrix = matrix;
 			vehicleBody.ApplyForceAndTorque += body_ApplyForceAndTorque;
 			Add(vehicleBody);
 		}
 
 		private void body_ApplyForceAndTorque(object sender, CApplyForceAndTorqueEventArgs e)
 		{
-			CBody cBody = (CBody)sender;
+			CBody body = (CBody)sender;
 			// Positive Y points down on screen, so this pulls bodies downward with a force of 9.8
 			// times their mass.
-			cBody.AddForce(new Vector3D(0.0, (float)(9.8000001907348633 * (double)cBody.MassMatrix.m_Mass), 0.0));
+			body.AddForce(new Vector3D(0.0, 9.8f * body.MassMatrix.m_Mass, 0.0));
 		}
 
 		/// <summary>
 		/// Only unlinks the body; disposal waits for Update. The removed list keeps a body from
 		/// being removed or disposed twice.
 		/// </summary>
-		private void Remove(CBody body)
+		private new void Remove(CBody body)
 		{
 			if (!removed.Contains(body))
 			{
@@ -250,9 +247,8 @@ namespace WPFPhysics1
 		/// </summary>
 		public void AddImpulseToBodyId(string BodyIdToFind, Vector3D ForceVector, Vector3D PositionVector)
 		{
-			foreach (CBody item in (Collection<CBody>)this)
+			foreach (Body body in this)
 			{
-				Body body = (Body)(object)item;
 				if (body.bodyid == BodyIdToFind)
 				{
 					body.AddImpulse(ForceVector, PositionVector);
@@ -263,9 +259,8 @@ namespace WPFPhysics1
 
 		private Body FindBodyId(string BodyIdToFind)
 		{
-			foreach (CBody item in (Collection<CBody>)this)
+			foreach (Body body in this)
 			{
-				Body body = (Body)(object)item;
 				if (body.bodyid == BodyIdToFind)
 				{
 					return body;
@@ -338,9 +333,8 @@ namespace WPFPhysics1
 
 		public void DisposeBodyId(string BodyIdToFind)
 		{
-			foreach (CBody item in (Collection<CBody>)this)
+			foreach (Body body in this)
 			{
-				Body body = (Body)(object)item;
 				if (body.bodyid == BodyIdToFind)
 				{
 					// The loop must stop here because the collection has just changed.
