@@ -60,10 +60,10 @@ namespace WPFPhysics1
 		/// </summary>
 		protected static CCollisionConvexPrimitives AddConvexHullModifier(CCollisionConvexPrimitives collision, Matrix3D modifierMatrix)
 		{
-			CCollisionConvexPrimitives cCollisionConvexPrimitives = ((CCollision)collision).CreateConvexHullModifier();
-			((CCollision)collision).Release();
-			((CCollision)cCollisionConvexPrimitives).ConvexHullModifierMatrix = modifierMatrix;
-			return cCollisionConvexPrimitives;
+			CCollisionConvexPrimitives modifier = collision.CreateConvexHullModifier();
+			collision.Release();
+			modifier.ConvexHullModifierMatrix = modifierMatrix;
+			return modifier;
 		}
 
 		private void Body_SetTransform(object sender, CSetTransformEventArgs e)

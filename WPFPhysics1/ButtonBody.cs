@@ -31,13 +31,13 @@ namespace WPFPhysics1
 		/// </summary>
 		public static ButtonBody Create(CWorld world, double mass, double width, double height, double depth, string text)
 		{
-			CCollisionConvexPrimitives cCollisionConvexPrimitives = new CCollisionConvexPrimitives(world);
-			cCollisionConvexPrimitives.CreateBox(new Vector3D(width, height, depth), Matrix3D.Identity);
-			ButtonBody buttonBody = new ButtonBody(cCollisionConvexPrimitives, width, height, text);
-			InertialMatrix inertialMatrix = cCollisionConvexPrimitives.CalculateInertialMatrix;
+			CCollisionConvexPrimitives collider = new CCollisionConvexPrimitives(world);
+			collider.CreateBox(new Vector3D(width, height, depth), Matrix3D.Identity);
+			ButtonBody buttonBody = new ButtonBody(collider, width, height, text);
+			InertialMatrix inertialMatrix = collider.CalculateInertialMatrix;
 			buttonBody.MassMatrix = new MassMatrix((float)mass, inertialMatrix.m_Inertia * mass);
 			buttonBody.CentreOfMass = inertialMatrix.m_Origin;
-			((CCollision)cCollisionConvexPrimitives).Release();
+			collider.Release();
 			return buttonBody;
 		}
 	}

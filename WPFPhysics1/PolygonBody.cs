@@ -47,16 +47,16 @@ namespace WPFPhysics1
 
 		public static PolygonBody Create(CWorld world, double mass, System.Windows.Vector[] vertices, double depth)
 		{
-			CCollisionConvexPrimitives cCollisionConvexPrimitives = new CCollisionConvexPrimitives(world);
+			CCollisionConvexPrimitives collider = new CCollisionConvexPrimitives(world);
 			// The body collides as the convex hull of these points.
-			cCollisionConvexPrimitives.CreateConvexHull(CreateVertexCloud(vertices, depth), Matrix3D.Identity);
-			PolygonBody polygonBody = new PolygonBody(cCollisionConvexPrimitives, vertices);
-			InertialMatrix inertialMatrix = cCollisionConvexPrimitives.CalculateInertialMatrix;
+			collider.CreateConvexHull(CreateVertexCloud(vertices, depth), Matrix3D.Identity);
+			PolygonBody polygonBody = new PolygonBody(collider, vertices);
+			InertialMatrix inertialMatrix = collider.CalculateInertialMatrix;
 			// The shape's inertia is scaled by the mass; the centre of mass comes from the shape
 			// too.
 			polygonBody.MassMatrix = new MassMatrix((float)mass, inertialMatrix.m_Inertia * mass);
 			polygonBody.CentreOfMass = inertialMatrix.m_Origin;
-			((CCollision)cCollisionConvexPrimitives).Release();
+			collider.Release();
 			return polygonBody;
 		}
 	}

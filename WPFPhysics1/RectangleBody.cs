@@ -39,15 +39,15 @@ namespace WPFPhysics1
 
 		public static RectangleBody Create(CWorld world, double mass, double width, double height, double depth)
 		{
-			CCollisionConvexPrimitives cCollisionConvexPrimitives = new CCollisionConvexPrimitives(world);
-			cCollisionConvexPrimitives.CreateBox(new Vector3D(width, height, depth), Matrix3D.Identity);
+			CCollisionConvexPrimitives collider = new CCollisionConvexPrimitives(world);
+			collider.CreateBox(new Vector3D(width, height, depth), Matrix3D.Identity);
 			// Infinite mass yields a StaticRectangleBody, which SetPlatforms treats as a platform.
-			RectangleBody rectangleBody = ((!(mass < double.PositiveInfinity)) ? new StaticRectangleBody(cCollisionConvexPrimitives, width, height) : new RectangleBody(cCollisionConvexPrimitives, width, height));
-			InertialMatrix inertialMatrix = cCollisionConvexPrimitives.CalculateInertialMatrix;
+			RectangleBody rectangleBody = mass < double.PositiveInfinity ? new RectangleBody(collider, width, height) : new StaticRectangleBody(collider, width, height);
+			InertialMatrix inertialMatrix = collider.CalculateInertialMatrix;
 			// Inertia is scaled by the mass.
 			rectangleBody.MassMatrix = new MassMatrix((float)mass, inertialMatrix.m_Inertia * mass);
 			rectangleBody.CentreOfMass = inertialMatrix.m_Origin;
-			((CCollision)cCollisionConvexPrimitives).Release();
+			collider.Release();
 			return rectangleBody;
 		}
 	}
