@@ -41,13 +41,12 @@ namespace WPFPhysics1
 				}
 			}
 			Clear();
-			double num = displayHeight;
 			// Display width follows from the world's aspect ratio, so both scales come out equal.
 			// A 10 x 8 world at height 400 gives width 500 and 0.02 units per pixel.
-			double num2 = num * (worldWidth / worldHeight);
+			double fittedWidth = displayHeight * (worldWidth / worldHeight);
 			this.strokes = strokes;
-			double num3 = worldWidth / num2;
-			double num4 = worldHeight / num;
+			double scaleX = worldWidth / fittedWidth;
+			double scaleY = worldHeight / displayHeight;
 			// Fixed ground platform under the strokes, tilted 10 degrees.
 			AddRectangle(0.0, 3.0, 10.0, 0.2, 10.0, true);
 			foreach (Stroke stroke in strokes)
@@ -59,7 +58,7 @@ namespace WPFPhysics1
 				Rect bounds = flattenedPathGeometry.Bounds;
 				foreach (PathFigure figure in flattenedPathGeometry.Figures)
 				{
-					list.Add(new Vector((figure.StartPoint.X - bounds.Left - bounds.Width / 2.0) * num3, (figure.StartPoint.Y - bounds.Top - bounds.Height / 2.0) * num4));
+					list.Add(new Vector((figure.StartPoint.X - bounds.Left - bounds.Width / 2.0) * scaleX, (figure.StartPoint.Y - bounds.Top - bounds.Height / 2.0) * scaleY));
 					foreach (PathSegment segment in figure.Segments)
 					{
 						LineSegment lineSegment = segment as LineSegment;
@@ -67,20 +66,20 @@ namespace WPFPhysics1
 						{
 							// Vertices are taken relative to the centre of the stroke's bounds, in
 							// world units.
-							list.Add(new Vector((lineSegment.Point.X - bounds.Left - bounds.Width / 2.0) * num3, (lineSegment.Point.Y - bounds.Top - bounds.Height / 2.0) * num4));
+							list.Add(new Vector((lineSegment.Point.X - bounds.Left - bounds.Width / 2.0) * scaleX, (lineSegment.Point.Y - bounds.Top - bounds.Height / 2.0) * scaleY));
 						}
 						PolyLineSegment polyLineSegment = segment as PolyLineSegment;
 						if (polyLineSegment != null)
 						{
 							foreach (System.Windows.Point point in polyLineSegment.Points)
 							{
-								list.Add(new Vector((point.X - bounds.Left - bounds.Width / 2.0) * num3, (point.Y - bounds.Top - bounds.Height / 2.0) * num4));
+								list.Add(new Vector((point.X - bounds.Left - bounds.Width / 2.0) * scaleX, (point.Y - bounds.Top - bounds.Height / 2.0) * scaleY));
 							}
 						}
 					}
 				}
 				// Bounds centre (250, 200) at scale 0.02 in a 10 x 8 world lands at (0, 0).
-				AddPolygon((bounds.X + bounds.Width / 2.0) * num3 - worldWidth / 2.0, (bounds.Y + bounds.Height / 2.0) * num4 - worldHeight / 2.0, list.ToArray());
+				AddPolygon((bounds.X + bounds.Width / 2.0) * scaleX - worldWidth / 2.0, (bounds.Y + bounds.Height / 2.0) * scaleY - worldHeight / 2.0, list.ToArray());
 			}
 		}
 	}
