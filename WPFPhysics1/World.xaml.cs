@@ -62,7 +62,7 @@ namespace WPFPhysics1
                 else return new Matrix();
             }
         }
-        public new event PropertyChangedEventHandler PropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
         private void myMouseButtonHandler(object sender, MouseButtonEventArgs e)
         {
             Shape clickedShape = sender as Shape;
@@ -143,7 +143,7 @@ namespace WPFPhysics1
             myDoubleAnimation.AutoReverse = true;
             myDoubleAnimation.RepeatBehavior = System.Windows.Media.Animation.RepeatBehavior.Forever;
             //This code makes the selected shape to blink
-            clickedShape.BeginAnimation(Shape.OpacityProperty, (System.Windows.Media.Animation.AnimationTimeline)myDoubleAnimation);
+            clickedShape.BeginAnimation(Shape.OpacityProperty, myDoubleAnimation);
         }
         private void myMouseLeaveHandler(object sender, MouseEventArgs e)
         {
@@ -165,7 +165,7 @@ namespace WPFPhysics1
             myDoubleAnimation.To = clickedShape.Fill.Opacity;
             // SnapshotAndReplace swaps the endless blink for an animation whose From and To are
             // equal, so the blinking ends at the fill's opacity.
-            clickedShape.BeginAnimation(Shape.OpacityProperty, (System.Windows.Media.Animation.AnimationTimeline)myDoubleAnimation, System.Windows.Media.Animation.HandoffBehavior.SnapshotAndReplace);
+            clickedShape.BeginAnimation(Shape.OpacityProperty, myDoubleAnimation, System.Windows.Media.Animation.HandoffBehavior.SnapshotAndReplace);
         }
     }
 }
